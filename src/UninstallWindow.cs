@@ -31,9 +31,9 @@ class UninstallWindow
         this.dir = dir;
         win = Ui.Frame(420, 300);
 
-        var stack = new Grid { Margin = new Thickness(32, 30, 28, 26) };
-        stack.RowDefinitions.Add(new RowDefinition());
-        stack.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+        var layout = new Grid { Margin = new Thickness(32, 30, 28, 26) };
+        layout.RowDefinitions.Add(new RowDefinition());
+        layout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
         var content = new StackPanel();
         content.Children.Add(new Image
@@ -53,7 +53,7 @@ class UninstallWindow
                               "Also remove sign-in and settings from this PC"));
         option.Margin = new Thickness(0, 18, 0, 0);
         content.Children.Add(option);
-        stack.Children.Add(content);
+        layout.Children.Add(content);
 
         footer = new Grid();
         Grid.SetRow(footer, 1);
@@ -63,9 +63,9 @@ class UninstallWindow
         uninstall.Margin = new Thickness(8, 0, 0, 0);
         actions.Children.Add(uninstall);
         footer.Children.Add(actions);
-        stack.Children.Add(footer);
+        layout.Children.Add(footer);
 
-        win.Content = stack;
+        win.Content = layout;
         win.KeyDown += (s, e) =>
         {
             if (e.Key == Key.Escape && !busy) win.Close();
